@@ -1,0 +1,1 @@
+function showMessage(text) { alert(text); }

@@ -1,0 +1,1 @@
+<%@ Page Title="DraftList" %>
