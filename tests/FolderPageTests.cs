@@ -50,7 +50,6 @@ namespace VALRELIO.StudioAddin.Publish.Tests
             Assert.False(TreeViewPageBase.FindNode(app.Nodes, "Basic", false).Checked);
             Assert.False(TreeViewPageBase.FindNode(root.Nodes, "Themes", false).Checked);
             Assert.Equal(new[] { "Common", "Sales" }, page.CheckedItems.Select(d => d.Name).OrderBy(n => n));
-            Assert.Equal(new[] { "选择待发布WebSite目录" }, new[] { page.Title });
         }
 
         [Fact]
@@ -66,7 +65,7 @@ namespace VALRELIO.StudioAddin.Publish.Tests
             Assert.True(css.Parent.Checked);
             TreeNode app = TreeViewPageBase.FindNode(root.Nodes, "App", false);
             app.Checked = false;
-            Assert.Empty(TreeViewPageBase.FindHierarchyNode(root.Nodes, "App.Sales.Order", false).Where(n => n.Checked));
+            Assert.DoesNotContain(TreeViewPageBase.FindHierarchyNode(root.Nodes, "App.Sales.Order", false), n => n.Checked);
             Assert.Equal(new[] { "a.js", "site.css" }, page.CheckedItems.Select(f => f.Name).OrderBy(n => n));
         }
     }

@@ -34,6 +34,10 @@ namespace VALRELIO.StudioHost
                 .ToList();
             if (args.Length == 2)
             {
+                if (commands.Count == 0)
+                {
+                    Console.WriteLine("节点类型 {0} 上没有命令。", nodeType);
+                }
                 foreach (var c in commands)
                 {
                     Console.WriteLine("{0}\t{1}", c.ID, c.Text);
@@ -57,7 +61,9 @@ namespace VALRELIO.StudioHost
             var form = new Form { Text = "StudioHost - " + command.Text, Width = 900, Height = 600 };
             var output = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill };
             form.Controls.Add(output);
-            env.Written += text => form.BeginInvoke((Action)(() => output.AppendText(text + Environment.NewLine)));
+            // Text is replaced rather than appended: under Mono, scrolling the box while a command's dialog
+            // runs on its worker thread can hang both threads.
+            env.Written += text => form.BeginInvoke((Action)(() => output.Text = env.Output));
             form.Shown += (sender, e) =>
             {
                 command.StudioEnviroment = env;

@@ -225,7 +225,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         {
             TreeNode directoryNode = new TreeNode(dir.Name);
             directoryNode.Tag = dir;
-            directoryNode.ImageKey = directoryNode.SelectedImageKey = dir.Extension;
+            directoryNode.ImageKey = directoryNode.SelectedImageKey = "dir";
             return directoryNode;
         }
 
