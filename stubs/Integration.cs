@@ -170,7 +170,7 @@ namespace VALRELIO.Runtime.Metadata.CodeGen
     [Flags]
     public enum GenerateGSqlFlag
     {
-        None = 0, DropColumn = 1, DropConstraint = 2, DropTable = 4
+        DropColumn = 1, DropConstraint = 2, DropTable = 4
     }
 
     public class GSqlCodeGenerator

@@ -48,11 +48,6 @@ namespace VALRELIO.Runtime.Metadata.Model
         public RootObjectType ObjectType { get; set; }
         /// <summary>Marked in the file as coming from a referenced engine or assembly.</summary>
         public bool Referenced { get; set; }
-
-        public override string ToString()
-        {
-            return FullName;
-        }
     }
 
     public class PackageInfo : MetadataObject

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using VALRELIO.Runtime.Metadata.Model;
@@ -62,36 +63,59 @@ namespace VALRELIO.StudioAddin.Publish.Tests
             command.ExecuteNodeType = nodeType;
             var handled = new HashSet<Form>();
             Exception failure = null;
-            using (var timer = new Timer { Interval = 50 })
+            Action handleNewForms = () =>
             {
-                timer.Tick += (sender, e) =>
+                Form[] forms;
+                try
                 {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && handled.Add(f)).ToArray())
-                    {
-                        form.Invoke((Action)(() =>
-                        {
-                            try
-                            {
-                                dialog(form);
-                            }
-                            catch (Exception ex)
-                            {
-                                failure = ex;
-                                form.DialogResult = DialogResult.Cancel;
-                            }
-                        }));
-                    }
-                };
-                if (dialog != null)
-                {
-                    timer.Start();
+                    forms = Application.OpenForms.Cast<Form>().Where(f => f.Visible && handled.Add(f)).ToArray();
                 }
-                command.Execute(objects, Engine);
-                var watch = Stopwatch.StartNew();
-                while (wait && result == null && watch.Elapsed.TotalSeconds < 30)
+                catch (InvalidOperationException)
                 {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
+                    return; // The list changed while it was read; the next round reads it again.
+                }
+                foreach (var form in forms)
+                {
+                    form.Invoke((Action)(() =>
+                    {
+                        try
+                        {
+                            dialog(form);
+                        }
+                        catch (Exception ex)
+                        {
+                            failure = ex;
+                            form.DialogResult = DialogResult.Cancel;
+                        }
+                    }));
+                }
+            };
+            if (wait)
+            {
+                // The publish command shows its dialogs on its worker. Under Mono only one thread may pump
+                // the window system's events, so this thread polls instead, and the completion is not
+                // posted back to it.
+                var context = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(null);
+                command.Execute(objects, Engine);
+                SynchronizationContext.SetSynchronizationContext(context);
+                var watch = Stopwatch.StartNew();
+                while (result == null && watch.Elapsed.TotalSeconds < 30)
+                {
+                    if (dialog != null)
+                    {
+                        handleNewForms();
+                    }
+                    Thread.Sleep(20);
+                }
+            }
+            else
+            {
+                // The other commands show their dialogs modally on this thread, where a timer handles them.
+                using (var timer = new System.Windows.Forms.Timer { Interval = 50, Enabled = dialog != null })
+                {
+                    timer.Tick += (sender, e) => handleNewForms();
+                    command.Execute(objects, Engine);
                 }
             }
             if (failure != null)
