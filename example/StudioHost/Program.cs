@@ -50,8 +50,10 @@ namespace VALRELIO.StudioHost
                 Console.Error.WriteLine("节点类型 {0} 上没有命令 {1}。", nodeType, args[2]);
                 return 1;
             }
-            // Named objects, or else every business form, or every data dictionary on dictionary nodes.
-            bool dictNode = nodeType == ExtenMetadataNodeType.DataDictInfo || nodeType == ExtenMetadataNodeType.DataDictPublishFolder;
+            // Named objects, or else every business form, or every data dictionary on dictionary nodes and for
+            // commands that apply to them.
+            bool dictNode = new[] { ExtenMetadataNodeType.DataDictInfo, ExtenMetadataNodeType.DataDictPublishFolder }
+                .Any(t => t == nodeType || command.AccessNodeType(t));
             string[] names = args.Skip(3).ToArray();
             IRootMetadataObject[] objects = engine.Objects
                 .Where(o => (dictNode ? o is IDataDictInfo : o is IBizFormInfo) && (names.Length == 0 || names.Contains(o.FullName)))
