@@ -103,11 +103,11 @@ namespace VALRELIO.Runtime.Metadata.Model.BizForm
         TableInfo[] Tables { get; }
     }
 
-    public class BizFormInfo : VALRELIO.Runtime.Metadata.Model.MetadataObject, IBizFormInfo
+    public class BizFormInfo : MetadataObject, IBizFormInfo
     {
         public BizFormInfo()
         {
-            ObjectType = VALRELIO.Runtime.Metadata.Model.RootObjectType.BizFormInfo;
+            ObjectType = RootObjectType.BizFormInfo;
         }
 
         public bool Publish { get; set; }

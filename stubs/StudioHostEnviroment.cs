@@ -79,7 +79,6 @@ namespace VALRELIO.Studio.Extensibility
                     Write("[执行GSql]" + Environment.NewLine + args[0]);
                     break;
                 case StudioOpenCmdNames.DeployFileToAppCmdName:
-                case StudioOpenCmdNames.DeployToFolderCmdName:
                     var items = ((IEnumerable)args[0]).Cast<FileSystemInfo>().Select(f => "  " + f.FullName);
                     Write("[部署]" + Environment.NewLine + string.Join(Environment.NewLine, items));
                     break;
