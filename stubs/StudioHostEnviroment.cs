@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text;
 using VALRELIO.Runtime.GSql.Client.ADO;
 using VALRELIO.Studio.Metadata.Engine;
 
@@ -15,7 +14,6 @@ namespace VALRELIO.Studio.Extensibility
     {
         private readonly ProjectFileEngine _project;
         private readonly List<KeyValuePair<string, object[]>> _calls = new List<KeyValuePair<string, object[]>>();
-        private readonly StringBuilder _output = new StringBuilder();
 
         public StudioHostEnviroment(ProjectFileEngine project)
         {
@@ -28,19 +26,10 @@ namespace VALRELIO.Studio.Extensibility
         /// <summary>Set only by a test: gives the error message of a command that is to fail, else null.</summary>
         public Func<string, object[], string> Failure { get; set; }
 
-        /// <summary>Raised, on the caller's thread, with each text written.</summary>
-        public event Action<string> Written;
-
         /// <summary>Every command asked for, in order, with its arguments.</summary>
         public KeyValuePair<string, object[]>[] Calls
         {
             get { lock (_calls) return _calls.ToArray(); }
-        }
-
-        /// <summary>All text written so far.</summary>
-        public string Output
-        {
-            get { lock (_calls) return _output.ToString(); }
         }
 
         public ExecuteCommandResult ExecuteOpenCommand(string name, params object[] args)
@@ -102,12 +91,7 @@ namespace VALRELIO.Studio.Extensibility
 
         private void Write(string text)
         {
-            lock (_calls)
-            {
-                _output.AppendLine(text);
-            }
             Console.WriteLine(text);
-            Written?.Invoke(text);
         }
     }
 }

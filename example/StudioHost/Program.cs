@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Windows.Forms;
+using System.Threading;
 using VALRELIO.Runtime.Metadata.Model;
 using VALRELIO.Runtime.Metadata.Model.BizForm;
 using VALRELIO.Runtime.Metadata.Model.DataDict;
@@ -59,21 +59,57 @@ namespace VALRELIO.StudioHost
                 .Where(o => (dictNode ? o is IDataDictInfo : o is IBizFormInfo) && (names.Length == 0 || names.Contains(o.FullName)))
                 .ToArray<IRootMetadataObject>();
 
-            var env = new StudioHostEnviroment(engine);
-            var form = new Form { Text = "StudioHost - " + command.Text, Width = 900, Height = 600 };
-            var output = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill };
-            form.Controls.Add(output);
-            // Text is replaced rather than appended: under Mono, scrolling the box while a command's dialog
-            // runs on its worker thread can hang both threads.
-            env.Written += text => form.BeginInvoke((Action)(() => output.Text = env.Output));
-            form.Shown += (sender, e) =>
-            {
-                command.StudioEnviroment = env;
-                command.ExecuteNodeType = nodeType;
-                command.Execute(objects, engine);
-            };
-            Application.Run(form);
+            // No window and no message loop of its own: under Mono, WinForms pumped by two threads at once loses
+            // the events of the dialogs that the publish command shows from its worker. The command runs on this
+            // thread, and the host waits until the work it started (a BackgroundWorker reports to the context)
+            // has ended.
+            var context = new CountingSynchronizationContext();
+            SynchronizationContext.SetSynchronizationContext(context);
+            command.StudioEnviroment = new StudioHostEnviroment(engine);
+            command.ExecuteNodeType = nodeType;
+            command.Execute(objects, engine);
+            context.WaitUntilIdle();
             return 0;
+        }
+
+        /// <summary>Counts the operations started in it and the callbacks posted to it, which run on the thread pool.</summary>
+        private sealed class CountingSynchronizationContext : SynchronizationContext
+        {
+            private int _pending;
+
+            public override void OperationStarted()
+            {
+                Interlocked.Increment(ref _pending);
+            }
+
+            public override void OperationCompleted()
+            {
+                Interlocked.Decrement(ref _pending);
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                OperationStarted();
+                ThreadPool.QueueUserWorkItem(s =>
+                {
+                    try
+                    {
+                        d(s);
+                    }
+                    finally
+                    {
+                        OperationCompleted();
+                    }
+                }, state);
+            }
+
+            public void WaitUntilIdle()
+            {
+                while (Volatile.Read(ref _pending) > 0)
+                {
+                    Thread.Sleep(50);
+                }
+            }
         }
     }
 }
