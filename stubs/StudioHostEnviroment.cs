@@ -41,38 +41,38 @@ namespace VALRELIO.Studio.Extensibility
             string failure = Failure == null ? null : Failure(name, args);
             if (failure != null)
             {
-                Write(string.Format("[{0}] 失败：{1}", name, failure));
+                Console.WriteLine("[{0}] 失败：{1}", name, failure);
                 return ExecuteCommandResult.FailResult(failure);
             }
             switch (name)
             {
                 case StudioOpenCmdNames.MessageBoxShowErrorCmdName:
-                    Write("[错误] " + args[0]);
+                    Console.WriteLine("[错误] " + args[0]);
                     break;
                 case StudioOpenCmdNames.MessageBoxShowPromptCmdName:
-                    Write("[提示] " + args[0]);
+                    Console.WriteLine("[提示] " + args[0]);
                     break;
                 case StudioOpenCmdNames.MessageBoxShowWarnCmdName:
-                    Write("[警告] " + args[0]);
+                    Console.WriteLine("[警告] " + args[0]);
                     break;
                 case StudioOpenCmdNames.ShowPromptInStatusBarCmdName:
-                    Write("[状态栏] " + args[0]);
+                    Console.WriteLine("[状态栏] " + args[0]);
                     break;
                 case StudioOpenCmdNames.OpenGSqlEditorCmdName:
-                    Write("[GSql编辑器]" + Environment.NewLine + args[0]);
+                    Console.WriteLine("[GSql编辑器]" + Environment.NewLine + args[0]);
                     break;
                 case StudioOpenCmdNames.WriteOutputWindowPaneCmdName:
-                    Write(((string)args[0]).TrimEnd('\r', '\n'));
+                    Console.WriteLine(((string)args[0]).TrimEnd('\r', '\n'));
                     break;
                 case StudioOpenCmdNames.ExecuteGSqlCmdName:
-                    Write("[执行GSql]" + Environment.NewLine + args[0]);
+                    Console.WriteLine("[执行GSql]" + Environment.NewLine + args[0]);
                     break;
                 case StudioOpenCmdNames.DeployFileToAppCmdName:
                     var items = ((IEnumerable)args[0]).Cast<FileSystemInfo>().Select(f => "  " + f.FullName);
-                    Write("[部署]" + Environment.NewLine + string.Join(Environment.NewLine, items));
+                    Console.WriteLine("[部署]" + Environment.NewLine + string.Join(Environment.NewLine, items));
                     break;
                 case StudioOpenCmdNames.ShowOptionPageCmdName:
-                    Write("[选项页] " + args[0]);
+                    Console.WriteLine("[选项页] " + args[0]);
                     break;
                 case StudioOpenCmdNames.GetCurrentMeatadataProjectInfoCmdName:
                     return ExecuteCommandResult.SuccessResult(new MetadataProjectInfo { Path = _project.ProjectPath, RootNamespace = _project.RootNamespace });
@@ -87,11 +87,6 @@ namespace VALRELIO.Studio.Extensibility
                     return ExecuteCommandResult.FailResult("未知的命令：" + name);
             }
             return ExecuteCommandResult.SuccessResult(null);
-        }
-
-        private void Write(string text)
-        {
-            Console.WriteLine(text);
         }
     }
 }
