@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Forms;
 using VALRELIO.Studio.Extensibility;
 using VALRELIO.StudioAddin.Publish.Addins;
+using VALRELIO.StudioAddin.Publish.Controls;
 using Xunit;
 using static VALRELIO.Studio.Extensibility.StudioOpenCmdNames;
 
@@ -115,6 +116,11 @@ namespace VALRELIO.StudioAddin.Publish.Tests
                 Assert.Empty(list.CheckedItems);
                 dialog.DialogResult = DialogResult.Cancel;
             });
+            // A lazy sequence is listed like an array, every item ticked.
+            using (var dialog = new GenerateGSqlDialog(_host.Objects(Forms).Where(o => o.FullName != "Demo.Sales.Draft"), GenerateGSqlType.Auth))
+            {
+                Assert.Equal(new[] { "Demo.Sales.Order", "Demo.Sales.Customer", "Demo.Basic.Region" }, dialog.SelectedObjects.Select(o => o.FullName));
+            }
         }
     }
 }

@@ -48,7 +48,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 				this.btnOK.Enabled = false;
 				return;
 			}
-			this.clbObject.DataSource = metadataObjects;
+			this.clbObject.DataSource = metadataObjects.ToList();
 			// Starts fully checked to match the select-all box, which the designer sets to
 			// Checked.
 			this.SetAllItemChecked(true);
@@ -88,8 +88,9 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 			{
 				this.clbObject.SetItemChecked(i, isChecked);
 			}
-			// OK is enabled only after checking all items and disabled after clearing them.
-			this.btnOK.Enabled = isChecked;
+			// OK is enabled only after checking all items of a non-empty list and disabled after
+			// clearing them.
+			this.btnOK.Enabled = isChecked && this.clbObject.Items.Count > 0;
 		}
 
 		private void clbBizComp_ItemCheck(object sender, ItemCheckEventArgs e)
