@@ -26,7 +26,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
 
 		public override uint Priority
 		{
-			get { return 544; }
+			get { return AddinMenuPriorityList.GenerateAuthGSql; }
 		}
 
 		public override bool IsVisable(ExtenMetadataNodeType nodeType)

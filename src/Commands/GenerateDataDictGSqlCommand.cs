@@ -24,7 +24,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
 
 		public override uint Priority
 		{
-			get { return 576; }
+			get { return AddinMenuPriorityList.GenerateDataDictGSql; }
 		}
 
 		public override bool IsVisable(ExtenMetadataNodeType nodeType)

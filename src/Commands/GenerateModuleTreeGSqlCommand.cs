@@ -29,7 +29,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
 
 		public override uint Priority
 		{
-			get { return 528; }
+			get { return AddinMenuPriorityList.GenerateModuleTreeGSql; }
 		}
 
 		public override bool IsVisable(ExtenMetadataNodeType nodeType)

@@ -27,7 +27,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
 
 		public override uint Priority
 		{
-			get { return 560; }
+			get { return AddinMenuPriorityList.GeneratePortalGSql; }
 		}
 
 		public override bool AccessNodeType(ExtenMetadataNodeType nodeType)

@@ -29,7 +29,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
         {
             get
             {
-                return 288;
+                return AddinMenuPriorityList.PublishDataDict;
             }
         }
 
