@@ -62,7 +62,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
 		/// Replaces the base Execute entirely. The passed metadata objects are not read, and the
 		/// base empty-input and null-engine checks do not apply.
 		/// </summary>
-		public override void Execute(IRootMetadataObject[] metadaObjects, IMetadataEngine engine, params object[] args)
+		public override void Execute(IRootMetadataObject[] metadataObjects, IMetadataEngine engine, params object[] args)
 		{
 			this.StudioEnviroment.StudioShowPromptInStatusBar("正在生成...");
 			using (GenerateModuleTreeGSqlDialog dlg = new GenerateModuleTreeGSqlDialog(engine))

@@ -637,10 +637,10 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             return dirInfos.ToArray();
         }
 
-        private void DeployFiles(IEnumerable<DirectoryInfo> depolyDirs)
+        private void DeployFiles(IEnumerable<DirectoryInfo> deployDirs)
         {
             _tempStopwatch.Restart();
-            var result = StudioEnviroment.DeployFileToApp(depolyDirs, true);
+            var result = StudioEnviroment.DeployFileToApp(deployDirs, true);
             if (!result.Success)
             {
                 NormalError("部署文件失败:" + result.ErrorMessage);

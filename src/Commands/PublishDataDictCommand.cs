@@ -128,9 +128,9 @@ namespace VALRELIO.StudioAddin.Publish.Commands
                 base.StudioEnviroment.WriteLineOutputWindowPane("开始发布模块树...", false, false);
                 string gsqlScript = ModuleTreeFacade.GetPublishScript(moduleTreeNodes);
                 this.ExecuteGSql(gsqlScript);
-                foreach (IModelTreeNode moduletreeNode in moduleTreeNodes)
+                foreach (IModelTreeNode moduleTreeNode in moduleTreeNodes)
                 {
-                    base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布模块树成功", moduletreeNode.FullName), false, false);
+                    base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布模块树成功", moduleTreeNode.FullName), false, false);
                 }
                 time.Stop();
                 base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布模块树结束，用时 [{0:F2}] 秒", time.Elapsed.TotalSeconds), false, false);

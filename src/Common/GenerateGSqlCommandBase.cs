@@ -84,7 +84,7 @@ namespace VALRELIO.StudioAddin.Publish.Common
 		} 
 		#endregion
 
-		#region InnerExcute
+		#region Execute
 		public override void Execute(IRootMetadataObject[] metadataObjects, IMetadataEngine engine, params object[] args)
 		{
 			try

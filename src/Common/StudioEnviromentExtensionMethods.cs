@@ -182,12 +182,12 @@ namespace VALRELIO.StudioAddin.Publish.Common
         /// Overload taking directories instead of files; both send the same command and differ only
         /// in the first argument's element type.
         /// </summary>
-        public static ExecuteCommandResult DeployFileToApp(this IStudioEnviroment studioEnviroment, IEnumerable<DirectoryInfo> depolyDirs, bool deployDll = true)
+        public static ExecuteCommandResult DeployFileToApp(this IStudioEnviroment studioEnviroment, IEnumerable<DirectoryInfo> deployDirs, bool deployDll = true)
         {
             ExecuteCommandResult executeCommandResult;
             try
             {
-                executeCommandResult = studioEnviroment.ExecuteOpenCommand(StudioOpenCmdNames.DeployFileToAppCmdName, new object[] { depolyDirs, deployDll });
+                executeCommandResult = studioEnviroment.ExecuteOpenCommand(StudioOpenCmdNames.DeployFileToAppCmdName, new object[] { deployDirs, deployDll });
             }
             catch (Exception exception)
             {

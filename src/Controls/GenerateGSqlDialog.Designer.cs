@@ -83,7 +83,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 			resources.ApplyResources(this.clbObject, "clbObject");
 			this.clbObject.FormattingEnabled = true;
 			this.clbObject.Name = "clbObject";
-			this.clbObject.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clbBizComp_ItemCheck);
+			this.clbObject.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.clbObject_ItemCheck);
 			this.clbObject.Format += new System.Windows.Forms.ListControlConvertEventHandler(this.clbObject_Format);
 			// 
 			// lblTitle

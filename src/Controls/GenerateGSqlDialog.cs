@@ -93,7 +93,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 			this.btnOK.Enabled = isChecked && this.clbObject.Items.Count > 0;
 		}
 
-		private void clbBizComp_ItemCheck(object sender, ItemCheckEventArgs e)
+		private void clbObject_ItemCheck(object sender, ItemCheckEventArgs e)
 		{
 			// ItemCheck fires before the change is applied, so CheckedItems.Count still holds the
 			// old count. With 5 items and 4 checked, checking one more completes the set.
