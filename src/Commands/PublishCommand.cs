@@ -97,7 +97,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             _publishCanceled = false;
             // This stays null if the engine is not a design-time engine, and every later step that
             // uses Engine would then fail.
-            Engine = (object) engine as IMetadataDesigntimeEngine;
+            Engine = engine as IMetadataDesigntimeEngine;
             // Saves all open files first, so validation and code generation see what the user has
             // on screen.
             StudioEnviroment.SaveAll();
@@ -600,9 +600,8 @@ namespace VALRELIO.StudioAddin.Publish.Commands
         private DirectoryInfo[] GetPageDirs(IModelTreeNode[] bizFormNodes)
         {
             var dirInfos = new List<DirectoryInfo>();
-            for (int i = 0; i < bizFormNodes.Length; i++)
+            foreach (var node in bizFormNodes)
             {
-                var node = bizFormNodes[i];
                 var bizForm = Engine.GetObject<IBizFormInfo>(node.FullName);
                 if (bizForm.IsPublish())
                 {

@@ -1,5 +1,6 @@
 using VALRELIO.Integration;
 using VALRELIO.Integration.Common;
+using VALRELIO.Runtime.Metadata.Engine;
 using VALRELIO.Runtime.Metadata.Model;
 using VALRELIO.Runtime.Metadata.Model.DataDict;
 using VALRELIO.Runtime.Metadata.ModelTree;
@@ -58,13 +59,13 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             return nodeType == ExtenMetadataNodeType.DataDictInfo;
         }
 
-        public override void Execute(IRootMetadataObject[] metadataObjects, VALRELIO.Runtime.Metadata.Engine.IMetadataEngine engine, params object[] args)
+        public override void Execute(IRootMetadataObject[] metadataObjects, IMetadataEngine engine, params object[] args)
         {
             try
             {
                 // Any failure, including conversion or GSql errors, ends up in the output pane
                 // rather than in a message box.
-                IDataDictInfo[] dataDicts = DataDictFacade.ConvertToDataDict(metadataObjects).ToArray<IDataDictInfo>();
+                IDataDictInfo[] dataDicts = DataDictFacade.ConvertToDataDict(metadataObjects).ToArray();
                 this.PublishDataDict(dataDicts);
             }
             catch (Exception exception)
@@ -76,7 +77,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
         public void PublishDataDict(IDataDictInfo[] dataDicts)
         {
             // An empty selection is reported with an error dialog and the pane is not cleared.
-            if (dataDicts == null || dataDicts.Count<IDataDictInfo>() == 0)
+            if (dataDicts == null || dataDicts.Length == 0)
             {
                 base.StudioEnviroment.StudioShowError("发布数据字典失败: 数据字典元数据为空。");
                 return;
@@ -88,10 +89,8 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             // All dictionaries go into a single script, so the per-item success lines below are
             // written after the whole script returns and are not checked one by one.
             this.ExecuteGSql(gsqlScript);
-            IDataDictInfo[] dataDictInfoArray = dataDicts;
-            for (int i = 0; i < dataDictInfoArray.Length; i++)
+            foreach (IDataDictInfo dataDict in dataDicts)
             {
-                IDataDictInfo dataDict = dataDictInfoArray[i];
                 base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布数据字典成功", dataDict.FullName), false, false);
             }
             time.Stop();
@@ -99,7 +98,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布数据字典结束，用时 [{0:F2}] 秒", time.Elapsed.TotalSeconds), false, false);
         }
 
-        public void PublishModuleTree(IDataDictInfo dataDict, VALRELIO.Runtime.Metadata.Engine.IMetadataEngine engine)
+        public void PublishModuleTree(IDataDictInfo dataDict, IMetadataEngine engine)
         {
             // Only package nodes are included; if the dictionary's package is missing from the
             // module tree, the lookup below returns null.
@@ -113,7 +112,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             // itself.
             IModelTreeNode[] publishNodes = (from c in dataDictNode.GetNodes(true, false)
                                              where c.FullName != dataDict.FullName
-                                             select c).ToArray<IModelTreeNode>();
+                                             select c).ToArray();
             this.ProcessPublishModuleTree(publishNodes);
         }
 

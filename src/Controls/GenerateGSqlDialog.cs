@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel.Design;
 using System.Linq;
 using System.Windows.Forms;
 using VALRELIO.Runtime.Metadata.Model;
@@ -121,7 +120,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 			// Items show "Alias(FullName)", or only the full name when the alias is blank.
 			if (string.IsNullOrWhiteSpace(obj.Alias.ToString()))
 			{
-				e.Value = string.Format("{0}", obj.FullName);
+				e.Value = obj.FullName;
 			}
 			else
 			{

@@ -105,11 +105,10 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 
         private TreeNode CreateTreeNode(VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode modelTreeNode)
         {
-            string nodeText;
             // Alias is turned into a string first, so a null Alias throws here; an empty alias
             // falls back to the bare Name, e.g. alias "Orders", name "SO" gives "Orders (SO)".
             string alias = modelTreeNode.Alias.ToString();
-            nodeText = (string.IsNullOrEmpty(alias) ? modelTreeNode.Name : string.Format("{0} ({1})", alias, modelTreeNode.Name));
+            string nodeText = string.IsNullOrEmpty(alias) ? modelTreeNode.Name : string.Format("{0} ({1})", alias, modelTreeNode.Name);
             TreeNode treeNode = new TreeNode(nodeText)
             {
                 Tag = modelTreeNode
