@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using VALRELIO.Runtime.Metadata.Model;
 using VALRELIO.Studio.Extensibility;
 using VALRELIO.StudioAddin.Publish.Common;
@@ -48,7 +49,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
 
 		#region 方法
 
-		protected override string GenerateGSqlAction(System.Collections.Generic.IEnumerable<IRootMetadataObject> metadataObjects)
+		protected override string GenerateGSqlAction(IEnumerable<IRootMetadataObject> metadataObjects)
 		{
 			// Only the forms kept by FilterPublishBizForm go into the script. The engine stored by
 			// Execute is passed on.

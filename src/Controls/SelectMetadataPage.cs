@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using VALRELIO.Runtime.Metadata.ModelTree;
 using VALRELIO.Studio.Common.DB;
 using VALRELIO.Runtime.Metadata.Engine;
+using VALRELIO.Runtime.Metadata.Model;
 using VALRELIO.Runtime.Metadata.Model.BizForm;
 using VALRELIO.Integration.Common;
 using VALRELIO.StudioAddin.Publish.Common;
@@ -182,8 +183,8 @@ namespace VALRELIO.StudioAddin.Publish.Controls
                 // Only modules, business forms and data repositories are kept. Any other node is
                 // dropped together with all of its descendants.
                 if (node.LevelType == NodeLevel.Module
-                    || node.NodeType == NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.BizForm)
-                    || node.NodeType == NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.DataRepository)
+                    || node.NodeType == NodeTypeConstant.ToNodeType(RootObjectType.BizForm)
+                    || node.NodeType == NodeTypeConstant.ToNodeType(RootObjectType.DataRepository)
                     )
                 {
                     treeNode = CreateTreeNode(node);
@@ -214,7 +215,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 
             // The engine is consulted only when no current form is set, so CurrBizFormFullName
             // must be assigned before BuildTree.
-            if (string.IsNullOrWhiteSpace(_currBizFormFullName) && node.NodeType == NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.BizForm))
+            if (string.IsNullOrWhiteSpace(_currBizFormFullName) && node.NodeType == NodeTypeConstant.ToNodeType(RootObjectType.BizForm))
             {
                 IBizFormInfo bizFormInfo = _engine.GetObject<IBizFormInfo>(node.FullName);
                 if (bizFormInfo.IsPublish())
@@ -235,11 +236,11 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         /// <param name="nodeType">节点类型</param>
         private void SetNodeImage(TreeNode node, string nodeType)
         {
-            if (nodeType == NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.BizForm))
+            if (nodeType == NodeTypeConstant.ToNodeType(RootObjectType.BizForm))
             {
                 node.ImageKey = node.SelectedImageKey = "BizForm";
             }
-            else if (nodeType == NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.DataRepository))
+            else if (nodeType == NodeTypeConstant.ToNodeType(RootObjectType.DataRepository))
             {
                 node.ImageKey = node.SelectedImageKey = "DataDict";
             }

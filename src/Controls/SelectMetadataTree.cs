@@ -1,6 +1,10 @@
 using VALRELIO.Integration.Common;
+using VALRELIO.Runtime.Metadata.Engine;
+using VALRELIO.Runtime.Metadata.Model;
+using VALRELIO.Runtime.Metadata.Model.BizForm;
 using VALRELIO.Runtime.Metadata.ModelTree;
 using VALRELIO.Studio.Extensibility.Controls;
+using VALRELIO.StudioAddin.Publish.Common;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
@@ -18,9 +22,9 @@ namespace VALRELIO.StudioAddin.Publish.Controls
     {
         private string _bizFormFullName;
 
-        private VALRELIO.StudioAddin.Publish.Common.PublishNodeType _publishNodeType;
+        private PublishNodeType _publishNodeType;
 
-        private VALRELIO.Runtime.Metadata.Engine.IMetadataEngine _engine;
+        private IMetadataEngine _engine;
 
         private List<TreeNode> _defaultCheckedNodes;
 
@@ -32,11 +36,11 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         /// Every node's Tag holds the model tree node it was built from, so casting the checked
         /// nodes back to IModelTreeNode stays valid.
         /// </summary>
-        public VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode[] CheckedNodes
+        public IModelTreeNode[] CheckedNodes
         {
             get
             {
-                return GetCheckedNodes<VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode>(TreeView.Nodes);
+                return GetCheckedNodes<IModelTreeNode>(TreeView.Nodes);
             }
         }
 
@@ -45,9 +49,9 @@ namespace VALRELIO.StudioAddin.Publish.Controls
             this.InitializeComponent();
         }
 
-        public void BuildTreeByProject(VALRELIO.Runtime.Metadata.ModelTree.IModelTree moduleTree, VALRELIO.Runtime.Metadata.Engine.IMetadataEngine engine)
+        public void BuildTreeByProject(IModelTree moduleTree, IMetadataEngine engine)
         {
-            this._publishNodeType = VALRELIO.StudioAddin.Publish.Common.PublishNodeType.Project;
+            this._publishNodeType = PublishNodeType.Project;
             this.BuildTree(moduleTree, engine);
         }
 
@@ -55,14 +59,14 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         /// Only the node whose FullName matches bizFormFullName, compared case-insensitively,
         /// starts checked.
         /// </summary>
-        public void BuildTreeByBizForm(VALRELIO.Runtime.Metadata.ModelTree.IModelTree moduleTree, VALRELIO.Runtime.Metadata.Engine.IMetadataEngine engine, string bizFormFullName)
+        public void BuildTreeByBizForm(IModelTree moduleTree, IMetadataEngine engine, string bizFormFullName)
         {
-            this._publishNodeType = VALRELIO.StudioAddin.Publish.Common.PublishNodeType.BizForm;
+            this._publishNodeType = PublishNodeType.BizForm;
             this._bizFormFullName = bizFormFullName;
             this.BuildTree(moduleTree, engine);
         }
 
-        private void BuildTree(VALRELIO.Runtime.Metadata.ModelTree.IModelTree moduleTree, VALRELIO.Runtime.Metadata.Engine.IMetadataEngine engine)
+        private void BuildTree(IModelTree moduleTree, IMetadataEngine engine)
         {
             // A null or empty tree leaves the view, the engine and the default list untouched, so
             // a later CheckedNodes call sees no new nodes.
@@ -81,14 +85,14 @@ namespace VALRELIO.StudioAddin.Publish.Controls
             this.CheckDefaultNodes();
         }
 
-        private TreeNode[] BuildNodes(IEnumerable<VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode> nodes)
+        private TreeNode[] BuildNodes(IEnumerable<IModelTreeNode> nodes)
         {
             List<TreeNode> treeNodes = new List<TreeNode>();
-            foreach (VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode node in nodes)
+            foreach (IModelTreeNode node in nodes)
             {
                 // Keeps first-level nodes and business forms only; a skipped node also drops its
                 // whole subtree, so a form under a skipped intermediate node never appears.
-                if (node.LevelType != VALRELIO.Runtime.Metadata.ModelTree.NodeLevel.First && !(node.NodeType == VALRELIO.Runtime.Metadata.ModelTree.NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.BizFormInfo)))
+                if (node.LevelType != NodeLevel.First && node.NodeType != NodeTypeConstant.ToNodeType(RootObjectType.BizFormInfo))
                 {
                     continue;
                 }
@@ -103,7 +107,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
             return treeNodes.ToArray();
         }
 
-        private TreeNode CreateTreeNode(VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode modelTreeNode)
+        private TreeNode CreateTreeNode(IModelTreeNode modelTreeNode)
         {
             // Alias is turned into a string first, so a null Alias throws here; an empty alias
             // falls back to the bare Name, e.g. alias "Orders", name "SO" gives "Orders (SO)".
@@ -114,26 +118,26 @@ namespace VALRELIO.StudioAddin.Publish.Controls
                 Tag = modelTreeNode
             };
             // Only business forms get an image key; other nodes keep the ImageList default image.
-            SelectMetadataTree.SetNodeImage(treeNode, modelTreeNode.NodeType);
+            SetNodeImage(treeNode, modelTreeNode.NodeType);
             this.AddDefaultCheckedNode(treeNode, modelTreeNode);
             return treeNode;
         }
 
-        private void AddDefaultCheckedNode(TreeNode node, VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode modelTreeNode)
+        private void AddDefaultCheckedNode(TreeNode node, IModelTreeNode modelTreeNode)
         {
             // In project mode a form starts checked only if its metadata reports IsPublish(); this
             // needs _engine to be set before any nodes are built.
-            if (this._publishNodeType == VALRELIO.StudioAddin.Publish.Common.PublishNodeType.Project)
+            if (this._publishNodeType == PublishNodeType.Project)
             {
                 // GetObject is called once for each business form node while the tree is built, so
                 // large projects cost one metadata lookup per form.
-                if (modelTreeNode.NodeType == VALRELIO.Runtime.Metadata.ModelTree.NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.BizFormInfo) && this._engine.GetObject<VALRELIO.Runtime.Metadata.Model.BizForm.IBizFormInfo>(modelTreeNode.FullName).IsPublish())
+                if (modelTreeNode.NodeType == NodeTypeConstant.ToNodeType(RootObjectType.BizFormInfo) && this._engine.GetObject<IBizFormInfo>(modelTreeNode.FullName).IsPublish())
                 {
                     this._defaultCheckedNodes.Add(node);
                     return;
                 }
             }
-            else if (this._publishNodeType == VALRELIO.StudioAddin.Publish.Common.PublishNodeType.BizForm && string.Compare(modelTreeNode.FullName, this._bizFormFullName, true) == 0)
+            else if (this._publishNodeType == PublishNodeType.BizForm && string.Compare(modelTreeNode.FullName, this._bizFormFullName, true) == 0)
             {
                 this._defaultCheckedNodes.Add(node);
             }
@@ -141,7 +145,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
 
         private static void SetNodeImage(TreeNode node, string nodeType)
         {
-            if (nodeType == VALRELIO.Runtime.Metadata.ModelTree.NodeTypeConstant.ToNodeType(VALRELIO.Runtime.Metadata.Model.RootObjectType.BizFormInfo))
+            if (nodeType == NodeTypeConstant.ToNodeType(RootObjectType.BizFormInfo))
             {
                 node.ImageKey = node.SelectedImageKey = "BizForm";
             }
@@ -162,7 +166,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         /// is not found changes nothing.
         /// </summary>
         public void ChangeNodeCheckState<T>(bool isChecked, string fullName, bool ignoreCase = false)
-            where T : VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode
+            where T : IModelTreeNode
         {
             if (!isChecked)
             {
@@ -178,9 +182,9 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         /// Expands the node and its ancestors so the newly checked node is visible to the user.
         /// </summary>
         public void CheckNode<T>(string fullName, bool ignoreCase = false)
-            where T : VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode
+            where T : IModelTreeNode
         {
-            TreeNode treeNode = SelectMetadataTree.FindNode<T>(this.TreeView.Nodes, fullName, true, ignoreCase);
+            TreeNode treeNode = FindNode<T>(this.TreeView.Nodes, fullName, true, ignoreCase);
             if (treeNode != null)
             {
                 treeNode.Expand();
@@ -190,9 +194,9 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         }
 
         public void UnCheckNode<T>(string fullName, bool ignoreCase = false)
-            where T : VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode
+            where T : IModelTreeNode
         {
-            TreeNode treeNode = SelectMetadataTree.FindNode<T>(this.TreeView.Nodes, fullName, true, ignoreCase);
+            TreeNode treeNode = FindNode<T>(this.TreeView.Nodes, fullName, true, ignoreCase);
             if (treeNode != null)
             {
                 treeNode.Checked = false;
@@ -204,7 +208,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
         /// T, or the cast throws InvalidCastException.
         /// </summary>
         private static TreeNode FindNode<T>(TreeNodeCollection nodes, string fullName, bool recursive = false, bool ignoreCase = false)
-            where T : VALRELIO.Runtime.Metadata.ModelTree.IModelTreeNode
+            where T : IModelTreeNode
         {
             TreeNode foundNode = null;
             for (int i = 0; i < nodes.Count; i++)
@@ -217,7 +221,7 @@ namespace VALRELIO.StudioAddin.Publish.Controls
                 {
                     // Once a match is found in a child it is returned right away, so later
                     // siblings are never searched.
-                    foundNode = SelectMetadataTree.FindNode<T>(nodes[i].Nodes, fullName, true, ignoreCase);
+                    foundNode = FindNode<T>(nodes[i].Nodes, fullName, true, ignoreCase);
                 }
                 if (foundNode != null)
                 {
