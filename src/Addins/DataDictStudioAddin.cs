@@ -6,13 +6,9 @@ namespace VALRELIO.StudioAddin.Publish.Addins
     /// <summary>
     /// Adds the publish and GSql-generation commands for data dictionary nodes to the studio.
     /// </summary>
-    [StudioAddinAttribute]
+    [StudioAddin]
     public class DataDictStudioAddin : StudioAddinBase
     {
-        public DataDictStudioAddin()
-        {
-        }
-
         public override IStudioNodeCommand[] QueryCommands()
         {
             return new IStudioNodeCommand[] { new PublishDataDictCommand(), new GenerateDataDictGSqlCommand() };

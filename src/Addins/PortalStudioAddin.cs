@@ -6,13 +6,9 @@ namespace VALRELIO.StudioAddin.Publish.Addins
     /// <summary>
     /// Adds only the GSql generation command for portal metadata to the studio.
     /// </summary>
-    [StudioAddinAttribute]
+    [StudioAddin]
     public class PortalStudioAddin : StudioAddinBase
     {
-        public PortalStudioAddin()
-        {
-        }
-
         public override IStudioNodeCommand[] QueryCommands()
         {
             return new IStudioNodeCommand[] { new GeneratePortalGSqlCommand() };

@@ -42,10 +42,6 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             }
         }
 
-        public PublishDataDictCommand()
-        {
-        }
-
         /// <summary>
         /// The command is shown and accepted only on data dictionary nodes.
         /// </summary>
@@ -66,11 +62,11 @@ namespace VALRELIO.StudioAddin.Publish.Commands
                 // Any failure, including conversion or GSql errors, ends up in the output pane
                 // rather than in a message box.
                 IDataDictInfo[] dataDicts = DataDictFacade.ConvertToDataDict(metadataObjects).ToArray();
-                this.PublishDataDict(dataDicts);
+                PublishDataDict(dataDicts);
             }
             catch (Exception exception)
             {
-                base.StudioEnviroment.WriteLineOutputWindowPane(string.Concat("发布数据字典失败，详细信息：", exception), false, false);
+                StudioEnviroment.WriteLineOutputWindowPane("发布数据字典失败，详细信息：" + exception);
             }
         }
 
@@ -79,23 +75,23 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             // An empty selection is reported with an error dialog and the pane is not cleared.
             if (dataDicts == null || dataDicts.Length == 0)
             {
-                base.StudioEnviroment.StudioShowError("发布数据字典失败: 数据字典元数据为空。");
+                StudioEnviroment.StudioShowError("发布数据字典失败: 数据字典元数据为空。");
                 return;
             }
             Stopwatch time = new Stopwatch();
             time.Start();
-            base.StudioEnviroment.WriteLineOutputWindowPane("开始发布数据字典...", true, false);
+            StudioEnviroment.WriteLineOutputWindowPane("开始发布数据字典...", true);
             string gsqlScript = DataDictFacade.GetPublishScript(dataDicts);
             // All dictionaries go into a single script, so the per-item success lines below are
             // written after the whole script returns and are not checked one by one.
-            this.ExecuteGSql(gsqlScript);
+            ExecuteGSql(gsqlScript);
             foreach (IDataDictInfo dataDict in dataDicts)
             {
-                base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布数据字典成功", dataDict.FullName), false, false);
+                StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布数据字典成功", dataDict.FullName));
             }
             time.Stop();
             // Elapsed time is shown in seconds to two decimals, e.g. 1534 ms prints as [1.53].
-            base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布数据字典结束，用时 [{0:F2}] 秒", time.Elapsed.TotalSeconds), false, false);
+            StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布数据字典结束，用时 [{0:F2}] 秒", time.Elapsed.TotalSeconds));
         }
 
         public void PublishModuleTree(IDataDictInfo dataDict, IMetadataEngine engine)
@@ -113,7 +109,7 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             IModelTreeNode[] publishNodes = (from c in dataDictNode.GetNodes(true, false)
                                              where c.FullName != dataDict.FullName
                                              select c).ToArray();
-            this.ProcessPublishModuleTree(publishNodes);
+            ProcessPublishModuleTree(publishNodes);
         }
 
         public void ProcessPublishModuleTree(IModelTreeNode[] moduleTreeNodes)
@@ -122,23 +118,23 @@ namespace VALRELIO.StudioAddin.Publish.Commands
             {
                 Stopwatch time = new Stopwatch();
                 time.Start();
-                string url = IntegrationBase.CombineUrl(base.Address, base.Port);
-                base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布到主机 [{0}]", url), true, false);
-                base.StudioEnviroment.WriteLineOutputWindowPane("开始发布模块树...", false, false);
+                string url = IntegrationBase.CombineUrl(Address, Port);
+                StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布到主机 [{0}]", url), true);
+                StudioEnviroment.WriteLineOutputWindowPane("开始发布模块树...");
                 string gsqlScript = ModuleTreeFacade.GetPublishScript(moduleTreeNodes);
-                this.ExecuteGSql(gsqlScript);
+                ExecuteGSql(gsqlScript);
                 foreach (IModelTreeNode moduleTreeNode in moduleTreeNodes)
                 {
-                    base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布模块树成功", moduleTreeNode.FullName), false, false);
+                    StudioEnviroment.WriteLineOutputWindowPane(string.Format("[{0}] 发布模块树成功", moduleTreeNode.FullName));
                 }
                 time.Stop();
-                base.StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布模块树结束，用时 [{0:F2}] 秒", time.Elapsed.TotalSeconds), false, false);
+                StudioEnviroment.WriteLineOutputWindowPane(string.Format("发布模块树结束，用时 [{0:F2}] 秒", time.Elapsed.TotalSeconds));
             }
             catch (Exception exception)
             {
                 // Wraps the failure in a new exception whose message holds the inner exception's
                 // full text, not its InnerException, so callers see one flat message.
-                throw new Exception(string.Concat("发布模块树失败。详细信息：", exception));
+                throw new Exception("发布模块树失败。详细信息：" + exception);
             }
         }
     }
