@@ -7,7 +7,7 @@ using Xunit;
 
 namespace VALRELIO.StudioAddin.Publish.Tests
 {
-    /// <summary>Job 9, SelectFolderPage, and the check rules of TreeViewPageBase through SelectFilePage.</summary>
+    /// <summary>SelectFolderPage, and the check rules of TreeViewPageBase through SelectFilePage.</summary>
     public class FolderPageTests : IDisposable
     {
         private readonly DirectoryInfo _webSite = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "App.WebSite"));

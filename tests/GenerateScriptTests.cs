@@ -8,7 +8,7 @@ using static VALRELIO.Studio.Extensibility.StudioOpenCmdNames;
 
 namespace VALRELIO.StudioAddin.Publish.Tests
 {
-    /// <summary>Jobs 5 to 7: the permission, portal and data-dictionary scripts, through GenerateGSqlDialog.</summary>
+    /// <summary>The permission, portal and data-dictionary scripts, through GenerateGSqlDialog.</summary>
     public class GenerateScriptTests
     {
         private static readonly string[] Forms = { "Demo.Sales.Order", "Demo.Sales.Customer", "Demo.Sales.Draft", "Demo.Basic.Region" };

@@ -13,7 +13,7 @@ using static VALRELIO.Studio.Extensibility.StudioOpenCmdNames;
 
 namespace VALRELIO.StudioAddin.Publish.Tests
 {
-    /// <summary>Jobs 3, 4 and 8: the module-tree script, and publishing data dictionaries and their module tree.</summary>
+    /// <summary>The module-tree script, and publishing data dictionaries and their module tree.</summary>
     public class ModuleTreeTests
     {
         private readonly TestHost _host = new TestHost();

@@ -13,7 +13,7 @@ using static VALRELIO.Studio.Extensibility.StudioOpenCmdNames;
 
 namespace VALRELIO.StudioAddin.Publish.Tests
 {
-    /// <summary>Jobs 1, 2 and 10: publishing the project or one form, with or without the wizard.</summary>
+    /// <summary>Publishing the project or one form, with or without the wizard, and SelectMetadataTree.</summary>
     public class PublishTests
     {
         private static readonly string[] AllForms =

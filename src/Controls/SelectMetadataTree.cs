@@ -245,15 +245,15 @@ namespace VALRELIO.StudioAddin.Publish.Controls
             this.components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(SelectMetadataTree));
             this.imageListTreeNode = new ImageList(this.components);
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.imageListTreeNode.ImageStream = (ImageListStreamer)resources.GetObject("imageListTreeNode.ImageStream");
             this.imageListTreeNode.TransparentColor = Color.Transparent;
             this.imageListTreeNode.Images.SetKeyName(0, "Package");
             this.imageListTreeNode.Images.SetKeyName(1, "BizForm");
-            base.AutoScaleDimensions = new SizeF(6f, 12f);
-            base.AutoScaleMode = AutoScaleMode.Font;
-            base.Name = "SelectMetadataTree";
-            base.ResumeLayout(false);
+            this.AutoScaleDimensions = new SizeF(6f, 12f);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.Name = "SelectMetadataTree";
+            this.ResumeLayout(false);
         }
     }
 }
