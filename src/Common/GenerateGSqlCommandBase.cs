@@ -24,7 +24,7 @@ namespace VALRELIO.StudioAddin.Publish.Common
 		/// Set only by Execute, before InnerExecute runs, so overrides of GenerateGSqlAction can
 		/// rely on it.
 		/// </summary>
-		protected IMetadataEngine Engine
+		protected new IMetadataEngine Engine
 		{
 			get { return _engine; }
 		}
