@@ -88,13 +88,13 @@ namespace VALRELIO.StudioAddin.Publish.Controls
             // For example, root C:\Web with "A.B" gives C:\Web\A and C:\Web\A\B.
             string[] splitNamespace = projectNamespace.Split('.');
             _metadataFolders = new string[splitNamespace.Length];
-            string fileFullPath = source.FullName;
+            string folderPath = source.FullName;
 
             int i = 0;
             foreach (string s in splitNamespace)
             {
-                fileFullPath = Path.Combine(fileFullPath, s);
-                _metadataFolders[i] = fileFullPath;
+                folderPath = Path.Combine(folderPath, s);
+                _metadataFolders[i] = folderPath;
                 i++;
             }
             tvFolderTree.Nodes.Add(AddRootNode(source));
